@@ -1,0 +1,6 @@
+internal struct LevelScore
+{
+   public int Level;
+   public int Stars;
+   public int Score;
+}
