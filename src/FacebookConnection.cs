@@ -242,7 +242,7 @@ public class FacebookConnection : MonoBehaviour {
 
 	}
 
-	private string GenerateUniqueId(int lenght){
+	public static string GenerateUniqueId(int lenght){
 		
 		string keySet = "0123456789abcdefghijklmnopqrstuvwxABCDEFGHIJKLMNOPQRSTUVWXYZ";
 		string RString = "";

@@ -34,7 +34,7 @@ public class Util
 		SoundVolume = PlayerPrefs.GetFloat("Sound-Volume",100);
 		MusicVolume = PlayerPrefs.GetFloat("Music-Volume",100);
 		AppLaunchCount = PlayerPrefs.GetInt("App-Launch",0);
-		AppFirstLaunch = DateTime.Now;
+		AppFirstLaunch = new DateTime(long.Parse(PlayerPrefs.GetString("App-First-Launch", DateTime.Now.Ticks.ToString())));
 	}
 	
 	public static void SaveData()
@@ -42,6 +42,7 @@ public class Util
 		PlayerPrefs.SetFloat("Sound-Volume",SoundVolume);
 		PlayerPrefs.SetFloat("Music-Volume",MusicVolume);
 		PlayerPrefs.SetInt("App-Launch",AppLaunchCount);
+		PlayerPrefs.SetString("App-First-Launch",AppFirstLaunch.Ticks.ToString());
 		
 		PlayerPrefs.Save();
 	}

@@ -26,7 +26,7 @@ public class Button : MonoBehaviour
 				yield return null;
 			}
 		}
-		if(GameManager.GameMode == GameManager.GameModes.MainMenu && GameManager.getInstance().IsActive)
+		if(GameManager.GameMode == GameManager.GameModes.Menu && GameManager.getInstance().IsActive)
 		{
 			OnClicked();
 		}

@@ -11,6 +11,7 @@ public class RotatingTree : MonoBehaviour {
 	void OnEnable() {
 		transform.rotation = Quaternion.Euler (new Vector3(0,0,0));
 		defaultY = transform.position.y;
+		StartCoroutine(MoveUpDown());
 	}
 
 	void Update () {

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MyAdRotator : MonoBehaviour {
+	public static MyAdRotator current = null;
+
+	public bool AllowExitAds = true;
+
+	private List<INetwork> Networks = new List<INetwork>();
+	private int NextNetwork;
+
+	void Awake(){
+		current = this;
+
+		foreach (MonoBehaviour component in GetComponents<MonoBehaviour>()){
+			if (component is INetwork){
+				Networks.Add((INetwork) component);
+				((INetwork) component).Init();
+			}
+		}
+	}
+
+	public void RequestInterstitials(){
+		foreach (INetwork network in Networks){
+			if (network.IsInterstitialEnabled() && !network.IsInterstitialReady()){
+				network.RequestInterstitial();
+			}
+		}
+	}
+
+	public bool IsInterstitialsLoaded(){
+		foreach (INetwork network in Networks){
+			if (network.IsInterstitialEnabled() && network.IsInterstitialReady()){
+				return true;
+			}
+		}
+
+		return false;
+	}
+
+	public void ShowInterstitials(bool IsExitAd){
+		if (IsExitAd && !AllowExitAds){
+			return;
+		}
+
+		for (int i=0; i<Networks.Count; i++){
+			INetwork network = Networks[(NextNetwork + i) % Networks.Count];
+
+			if (network.IsInterstitialEnabled() && network.IsInterstitialReady()){
+				network.ShowInterstitial();
+				NextNetwork = (NextNetwork + i + 1) % Networks.Count;
+				return;
+			}
+		}
+	}
+}
