@@ -165,11 +165,208 @@ public class JobTests
             float[,] map = LevelMap.GetLevelMap(1);
             Trunk first = Object.FindObjectsOfType<Trunk>().First(t => t.transform.position.x == 5 + map[0, 0]);
             Assert.Equal(map[0, 1], first.transform.Find("Top").position.y - 4, 3);
-            game.Fly(4);
-            Assert.True(game.Manager.GetCollectedCoins() > 0);
+            while (game.Manager.GetCollectedCoins() == 0 && game.Flying) game.Steer();
+            Assert.NotNull(GameObject.Find("CoinSparkle(Clone)"));
+            game.Fly(2);
+            Assert.Contains("sound: Coin ", game.Printed);
+            Assert.Contains("sound: Flap ", game.Printed);
             Assert.Equal(game.Manager.GetCollectedCoins().ToString(), game.Manager.DistanceRef.GetComponent<GUIText>().text);
             game.Fly(60);
             Assert.Equal(Modes.LevelCleared, game.Mode);
+        }
+    }
+
+    [Fact]
+    public void LevelCleared()
+    {
+        using (Game game = new Game())
+        {
+            for (int i = 1; i <= 3; i++) PlayerPrefs.SetInt("Star_" + i, 3);
+            game.Launch();
+            game.Touch("Connect");
+            game.Play(4);
+            game.Fly(60);
+            Assert.Equal(Modes.LevelCleared, game.Mode);
+            Assert.Equal(5, game.Manager.LevelUnlockEffect);
+            int coins = game.Manager.GetCollectedCoins();
+            int stars = 3 - (game.Bird.IsFeatherLess ? 1 : 0) - (coins <= Hazard.getInstance().GetTotalCoins() * 0.92f ? 1 : 0);
+            int score = game.Bird.IsFeatherLess ? coins * 53 : Mathf.FloorToInt(coins * 53 * 1.5f);
+            game.Wait(5);
+            string output = game.Output();
+            Assert.Equal(stars, ScoreManager.current.GetLevelStars(4));
+            Assert.Equal(score, ScoreManager.current.GetBestScore(4));
+            Assert.Equal(stars, output.Split('\n').Count(l => l.StartsWith("sound: Star ")));
+            Assert.Contains(Engine.Gui, g => g.StartsWith("label") && g.EndsWith(" " + score));
+            Assert.Contains("facebook: POST /me/swoopybird:complete?", output);
+            Assert.Contains("reported to classic", output);
+            Assert.Contains("&level=4&score=" + score + "&", output);
+            Assert.Contains("ads: interstitial shown", output);
+            game.PressGui(0);
+            Assert.Contains("facebook: feed: I just completed Level 4", game.Output());
+            game.PressGui(1);
+            Assert.Equal(Modes.LevelSelection, game.Mode);
+            game.Wait(2);
+            LevelNumber unlocked = Object.FindObjectsOfType<LevelNumber>().First(l => l.number == 5);
+            Assert.Equal(0, unlocked.stars);
+            Assert.Equal(29 / 30f, unlocked.transform.localScale.x, 3);
+            Assert.Contains("sound: LevelUnlock", game.Output());
+        }
+    }
+
+    [Fact]
+    public void Pause()
+    {
+        using (Game game = new Game())
+        {
+            game.Play(1);
+            game.Fly(1);
+            game.Touch("Pause");
+            Assert.Equal(Modes.Pause, game.Mode);
+            Assert.Equal(0, Time.timeScale);
+            float x = Bird.xPosition;
+            game.Wait(1);
+            Assert.Equal(x, Bird.xPosition);
+            game.Touch("Resume");
+            Assert.Equal(Modes.Fly, game.Mode);
+            game.Fly(0.5f);
+            Assert.True(Bird.xPosition > x);
+            game.Back();
+            Assert.Equal(Modes.Pause, game.Mode);
+            game.Touch("PauseReload");
+            Assert.Equal(Modes.Ready, game.Mode);
+            Assert.Equal(0, Bird.xPosition);
+            game.Fly(0.5f);
+            game.Touch("Pause");
+            game.Touch("PauseBackMenu");
+            Assert.Equal(Modes.LevelSelection, game.Mode);
+            game.Wait(1);
+            game.TouchLevel(1);
+            game.Fly(0.5f);
+            game.Back();
+            game.Back();
+            Assert.Equal(Modes.LevelSelection, game.Mode);
+            Assert.Equal(1, Time.timeScale);
+        }
+    }
+
+    [Fact]
+    public void ClassicGameOver()
+    {
+        using (Game game = new Game())
+        {
+            game.Play(1);
+            game.Fly(30, -10);
+            Assert.Equal(Modes.Dead, game.Mode);
+            Assert.NotNull(GameObject.Find("Dust(Clone)"));
+            Assert.NotNull(GameObject.Find("ClassicGameOver"));
+            Assert.Null(GameObject.Find("SurvivalGameOver"));
+            Assert.Contains("&level=1&score=0&", game.Output());
+            game.Wait(1);
+            Assert.Null(GameObject.Find("Dust(Clone)"));
+            game.Touch("GameOverRetry");
+            Assert.Equal(Modes.Ready, game.Mode);
+            Assert.Null(GameObject.Find("GameOver"));
+            game.Fly(30, -10);
+            game.Touch("GameOverBack");
+            Assert.Equal(Modes.LevelSelection, game.Mode);
+        }
+    }
+
+    [Fact]
+    public void Settings()
+    {
+        using (Game game = new Game())
+        {
+            game.Touch("Settings");
+            game.PressGui(1);
+            Assert.Equal(80, Util.SoundVolume);
+            Assert.Contains("texture VolumeBar4 ", string.Join(";", Engine.Gui));
+            for (int i = 0; i < 6; i++) game.PressGui(3);
+            Assert.Equal(0, Util.MusicVolume);
+            Assert.Contains("texture Mute ", string.Join(";", Engine.Gui));
+            game.PressGui(2);
+            game.PressGui(2);
+            Assert.Equal(100, Util.SoundVolume);
+            game.PressGui(4);
+            Assert.Equal(0.2f, game.Manager.GetComponent<AudioSource>().volume, 3);
+            game.PressGui(0);
+            Assert.Null(GameObject.Find("Settings(Clone)"));
+            Assert.True(game.Manager.IsActive);
+            Assert.Contains("Sound-Volume=100", File.ReadAllText(PlayerPrefs.path));
+        }
+    }
+
+    [Fact]
+    public void RateUs()
+    {
+        using (Game game = new Game())
+        {
+            game.Manager.ShowRateGame();
+            game.Wait(0.1f);
+            game.PressGui(0);
+            Assert.Null(GameObject.Find("RateUs(Clone)"));
+            Assert.True(game.Manager.IsActive);
+            Assert.DoesNotContain("open url", game.Output());
+            game.Manager.ShowRateGame();
+            game.Wait(0.1f);
+            game.PressGui(1);
+            Assert.Contains("open url: market://details?id=com.elreno.swoopybird", game.Output());
+            FirstLaunchDaysAgo(3, 5);
+            game.Launch();
+            Assert.True(game.Manager.IsRated);
+            Assert.Null(GameObject.Find("RateUs(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void SavedDataSurvivesARestart()
+    {
+        using (Game game = new Game())
+        {
+            ScoreManager.current.OnLevelCompleted(4, 2, 700, false);
+            Util.MusicVolume = 40;
+            Util.SaveData();
+            string id = AdRotatorConfig.current.randomId;
+            Engine.Reset();
+            game.Launch();
+            Assert.Equal(700, ScoreManager.current.GetBestScore(4));
+            Assert.Equal(2, ScoreManager.current.GetLevelStars(4));
+            Assert.Equal(5, ScoreManager.current.GetLastUnlockedLevel());
+            Assert.Equal(40, Util.MusicVolume);
+            Assert.Equal(2, Util.AppLaunchCount);
+            Assert.Equal(id, AdRotatorConfig.current.randomId);
+        }
+    }
+
+    [Fact]
+    public void Ads()
+    {
+        using (Game game = new Game())
+        {
+            game.Play(0);
+            Assert.Contains("ads: interstitial requested", game.Output());
+            game.Fly(30, -10);
+            Assert.Contains("ads: interstitial shown", game.Output());
+            MyAdRotator.current.ShowInterstitials(false);
+            Assert.DoesNotContain("ads: interstitial shown", game.Output());
+        }
+    }
+
+    [Fact]
+    public void Scenery()
+    {
+        using (Game game = new Game())
+        {
+            game.Play(0);
+            GameObject floor = GameObject.Find("Floor0"), mountain = GameObject.Find("Mountain0"), sun = GameObject.Find("Sun");
+            game.Fly(8);
+            Assert.True(floor.transform.position.x > 20);
+            Assert.NotEqual(0, mountain.transform.position.x);
+            Assert.NotEqual(0, sun.transform.rotation.eulerAngles.z);
+            game.Touch("Pause");
+            game.Touch("PauseReload");
+            Assert.Equal(-10, floor.transform.position.x);
+            Assert.Equal(0, mountain.transform.position.x);
         }
     }
 
@@ -221,7 +418,7 @@ public class JobTests
                 warned |= Object.FindObjectsOfType<Warning>().Any(w => w.renderer.enabled);
                 return warned && Object.FindObjectsOfType<Eagle>().Any(e => Mathf.Abs(e.transform.position.x - Bird.xPosition) < 1);
             };
-            case 5: return thrown;
+            case 5: return () => thrown() && game.Printed.Contains("sound: MonkeyLaugh") && game.Printed.Contains("sound: Coconut");
             case 6: return () => part("Top") != null && !part("Top").gameObject.activeSelf;
             case 7: return () => part("Bottom") != null && !part("Bottom").gameObject.activeSelf;
             case 8: return () => Bird.StayNoMoveTime > 0;
@@ -234,7 +431,8 @@ public class JobTests
             case 16: return () => thrown() && moved();
             case 17: return () => at("CoconutBunch", x) != null;
             case 20: case 21: case 22: return () => stuck(x);
-            case 23: return () => Object.FindObjectsOfType<Shooter>().Any(s => Mathf.Abs(s.transform.position.x - x + 25) < 0.7f && s.Projectile.rigidbody2D.velocity.x > 0);
+            case 23: return () => Object.FindObjectsOfType<Shooter>().Any(s => Mathf.Abs(s.transform.position.x - x + 25) < 0.7f
+                && !s.Projectile.rigidbody2D.isKinematic && s.Projectile.rigidbody2D.velocity.x > 0);
             case 24: return () => Object.FindObjectsOfType<RotatingTree>().Any(t => Mathf.Abs(t.transform.position.x - x) < 0.7f
                 && changed(t, t.transform.rotation.eulerAngles.z) && changed(t.transform, t.transform.position.y));
             default: return moved;
