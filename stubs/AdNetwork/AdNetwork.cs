@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class AdNetwork : MonoBehaviour, INetwork
 {
-    private bool interstitialEnabled = true;
     private bool interstitialReady;
 
     public string GetName()
@@ -14,7 +13,6 @@ public class AdNetwork : MonoBehaviour, INetwork
 
     public void SetEnabled(bool enabled)
     {
-        interstitialEnabled = enabled;
     }
 
     public void Init()
@@ -57,6 +55,6 @@ public class AdNetwork : MonoBehaviour, INetwork
 
     public bool IsInterstitialEnabled()
     {
-        return interstitialEnabled;
+        return true;
     }
 }

@@ -11,11 +11,10 @@ namespace UnityEngine
         public float angularVelocity;
         public bool isKinematic;
         public float gravityScale = 1;
-        public float mass = 1;
 
         public void AddForce(Vector2 force)
         {
-            velocity = velocity + force * (0.02f / mass);
+            velocity = velocity + force * 0.02f;
         }
     }
 
@@ -36,7 +35,7 @@ namespace UnityEngine
         internal bool Overlaps(Collider2D other)
         {
             BoxCollider2D a = (BoxCollider2D)this, b = (BoxCollider2D)other;
-            Vector2 d = (Vector2)(a.transform.position - b.transform.position) + a.offset - b.offset;
+            Vector2 d = a.transform.position - b.transform.position;
             return Mathf.Abs(d.x) < (a.size.x + b.size.x) / 2 && Mathf.Abs(d.y) < (a.size.y + b.size.y) / 2;
         }
     }
@@ -44,7 +43,6 @@ namespace UnityEngine
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
     }
 
     public sealed class Collision2D

@@ -164,13 +164,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public Transform Find(string name)
         {
             return children.Find(c => c.name == name);
@@ -245,7 +238,6 @@ namespace UnityEngine
             {
                 if (frame >= Engine.frame) return false;
                 if (waitingFor is WaitForSeconds) return Time.time >= resumeAt;
-                if (waitingFor is Coroutine) return ((Coroutine)waitingFor).done;
                 return true;
             }
         }

@@ -39,10 +39,6 @@ public class MyAdRotator : MonoBehaviour {
 	}
 
 	public void ShowInterstitials(bool IsExitAd){
-		if (IsExitAd && !AllowExitAds){
-			return;
-		}
-
 		for (int i=0; i<Networks.Count; i++){
 			INetwork network = Networks[(NextNetwork + i) % Networks.Count];
 
