@@ -122,6 +122,22 @@ public class RuleTests
     }
 
     [Fact]
+    public void MissedCoinsGoBackToThePool()
+    {
+        using (Game game = new Game())
+        {
+            game.Manager.StartGame(17, false);
+            for (float x = 0; Hazard.getInstance().GetTotalCoins() <= 40 && x < 500; x += 0.5f)
+            {
+                Bird.xPosition = x;
+                Engine.Frame();
+            }
+            Assert.Equal(0, game.Manager.GetCollectedCoins());
+            Assert.True(Hazard.getInstance().GetTotalCoins() > 40);
+        }
+    }
+
+    [Fact]
     public void LevelMapGivesHazardEveryLevel()
     {
         using (Game game = new Game())
@@ -132,6 +148,7 @@ public class RuleTests
                 game.Manager.StartGame(level, false);
                 game.Wait(0.1f);
                 Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.position.x == 5 + map[0, 0]);
+                Assert.True(Enumerable.Range(0, map.GetLength(0)).Count(r => map[r, 2] == 14) <= 3 && Enumerable.Range(0, map.GetLength(0)).Count(r => map[r, 2] == 17) <= 4);
             }
             Assert.Equal(Enumerable.Range(0, 25), Enumerable.Range(1, 22).SelectMany(l => Enumerable.Range(0, LevelMap.GetLevelMap(l).GetLength(0))
                 .Select(r => (int)LevelMap.GetLevelMap(l)[r, 2])).Distinct().OrderBy(a => a));

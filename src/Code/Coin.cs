@@ -20,6 +20,12 @@ public class Coin : MonoBehaviour {
         }
     }
 
+    void Update() {
+        if (IsCollected == false && Bird.xPosition > transform.position.x + 8) {
+            gameObject.SetActive(false);
+        }
+    }
+
     public void SetScore(int score) {
         Score = score;
     }

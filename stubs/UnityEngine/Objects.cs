@@ -117,7 +117,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
         public Renderer renderer { get { return gameObject.renderer; } }

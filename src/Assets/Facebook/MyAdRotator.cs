@@ -12,16 +12,18 @@ public class MyAdRotator : MonoBehaviour {
 	void Awake(){
 		current = this;
 
-		foreach (MonoBehaviour component in GetComponents<MonoBehaviour>()){
-			if (component is INetwork){
-				Networks.Add((INetwork) component);
-				((INetwork) component).Init();
+		MonoBehaviour[] components = GetComponents<MonoBehaviour>();
+		for (int i=0; i<components.Length; i++){
+			if (components[i] is INetwork){
+				Networks.Add((INetwork) components[i]);
+				((INetwork) components[i]).Init();
 			}
 		}
 	}
 
 	public void RequestInterstitials(){
-		foreach (INetwork network in Networks){
+		for (int i=0; i<Networks.Count; i++){
+			INetwork network = Networks[i];
 			if (network.IsInterstitialEnabled() && !network.IsInterstitialReady()){
 				network.RequestInterstitial();
 			}
@@ -29,7 +31,8 @@ public class MyAdRotator : MonoBehaviour {
 	}
 
 	public bool IsInterstitialsLoaded(){
-		foreach (INetwork network in Networks){
+		for (int i=0; i<Networks.Count; i++){
+			INetwork network = Networks[i];
 			if (network.IsInterstitialEnabled() && network.IsInterstitialReady()){
 				return true;
 			}
