@@ -32,7 +32,8 @@ public static class Program
                     Touch(Object.FindObjectsOfType<LevelNumber>().Where(l => l.number.ToString() == argument).Select(l => l.gameObject).FirstOrDefault());
                     break;
                 case "point":
-                    Engine.TouchPoint(Number(argument), Number(words[words.Length - 1]));
+                    if (!Number(argument, out float x) || !Number(words[words.Length - 1], out float y)) goto default;
+                    Engine.TouchPoint(x, y);
                     Engine.Frame();
                     break;
                 case "tap":
@@ -44,7 +45,8 @@ public static class Program
                     Engine.Frame();
                     break;
                 case "wait":
-                    Engine.Run(Number(argument));
+                    if (!Number(argument, out float seconds)) goto default;
+                    Engine.Run(seconds);
                     break;
                 case "show":
                     Show();
@@ -58,9 +60,9 @@ public static class Program
         }
     }
 
-    static float Number(string text)
+    static bool Number(string text, out float number)
     {
-        return float.Parse(text, CultureInfo.InvariantCulture);
+        return float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number);
     }
 
     static void Touch(GameObject target)

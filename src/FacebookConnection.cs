@@ -90,7 +90,7 @@ public class FacebookConnection : MonoBehaviour {
 	public void OnLevelComplete(int level){
 		if (IsLoggedIn()){
 			FB.API("/me/permissions", HttpMethod.GET, delegate(FBResult permResult) {
-				if (permResult.Text.Contains("\"publish_actions\":1")){
+				if (permResult.Text != null && permResult.Text.Contains("\"publish_actions\":1")){
 					Dictionary<string, string> query = new Dictionary<string, string>();
 					query["level"] = "https://www.game-studio.example/swoopybird/opengraph/levels.php?level="+level;
 					FB.API("/me/swoopybird:complete?", HttpMethod.POST, Callback, query);
@@ -103,7 +103,7 @@ public class FacebookConnection : MonoBehaviour {
 	public void PublishScore(int score){
 		if (IsLoggedIn()){
 			FB.API("/me/permissions", HttpMethod.GET, delegate(FBResult permResult) {
-				if (permResult.Text.Contains("\"publish_actions\":1")){
+				if (permResult.Text != null && permResult.Text.Contains("\"publish_actions\":1")){
 					Dictionary<string, string> query = new Dictionary<string, string>();
 				
 					query["score"] = score.ToString();
@@ -141,12 +141,15 @@ public class FacebookConnection : MonoBehaviour {
 			PlayerPrefs.Save();
 			
 			FB.API("/me/permissions", HttpMethod.GET, delegate(FBResult permResult) {
-				if (permResult.Text.Contains("\"publish_actions\":1")){
+				if (permResult.Text != null && permResult.Text.Contains("\"publish_actions\":1")){
 					_hasWriteAccess = true;
 					OnLoginCompleted();
 				} else {
 					FB.Login("publish_actions", delegate(FBResult loginRes){
-						OnLoginCompleted();
+						FB.API("/me/permissions", HttpMethod.GET, delegate(FBResult grantResult) {
+							_hasWriteAccess = grantResult.Text != null && grantResult.Text.Contains("\"publish_actions\":1");
+							OnLoginCompleted();
+						}, null);
 					});
 				}
 			}, null);

@@ -117,6 +117,8 @@ public class JobTests
             Assert.Equal(Enumerable.Range(1, 20), items.Select(l => l.number));
             Assert.Equal(new[] { 2, 3, 1, 2, 0, -1 }, items.Take(6).Select(l => l.stars));
             Assert.Null(GameObject.Find("PrevPage"));
+            Engine.Touch(GameObject.Find("NextPage"));
+            Engine.Frame();
             game.Touch("NextPage");
             game.Wait(1);
             Assert.Equal(new[] { 21, 22 }, Object.FindObjectsOfType<LevelNumber>().Select(l => l.number));
@@ -153,6 +155,12 @@ public class JobTests
             Assert.Contains("facebook: POST /me/scores score=" + meters, output);
             Assert.Contains("games service: score " + meters + " reported to survival", output);
             Assert.Contains("&level=0&score=" + meters + "&", output);
+            game.Touch("GameOverRetry");
+            game.Fly(8);
+            game.Fly(30, -10);
+            game.Back();
+            Assert.True(Bird.Meters > meters + 10);
+            Assert.Equal(Bird.Meters, ScoreManager.current.GetBestScore(0));
         }
     }
 
@@ -208,7 +216,7 @@ public class JobTests
             game.Wait(2);
             LevelNumber unlocked = Object.FindObjectsOfType<LevelNumber>().First(l => l.number == 5);
             Assert.Equal(0, unlocked.stars);
-            Assert.Equal(29 / 30f, unlocked.transform.localScale.x, 3);
+            Assert.Equal(1, unlocked.transform.localScale.x, 3);
             Assert.Contains("sound: LevelUnlock", game.Output());
         }
     }

@@ -72,6 +72,15 @@ public class GameOver : MonoBehaviour
 
 		float oldBestScore = displayBestScore;
 
+		ScoreManager.current.OnLevelCompleted(GameManager.getInstance().CurrentLevel, 0, Bird.Meters, true);
+
+		if(GameManager.getInstance().CurrentLevel == 0 && Bird.Meters > oldBestScore)
+		{
+			FacebookConnection.current.PublishScore(Bird.Meters);
+		}
+
+		FacebookConnection.current.SubmitStats(0, Bird.Meters, 0, true, Bird.Meters, GameManager.getInstance().GetCollectedCoins());
+
 		displayScore = 0;
 		for(int i=1; i<=Bird.Meters; i++)
 		{
@@ -87,15 +96,6 @@ public class GameOver : MonoBehaviour
 		}
 
 		scoreSound.Stop();
-
-		ScoreManager.current.OnLevelCompleted(GameManager.getInstance().CurrentLevel, 0, displayScore, true);
-
-		if(GameManager.getInstance().CurrentLevel == 0 && displayBestScore > oldBestScore)
-		{
-			FacebookConnection.current.PublishScore(displayBestScore);
-		}
-
-		FacebookConnection.current.SubmitStats(0, displayScore, 0, true, Bird.Meters, GameManager.getInstance().GetCollectedCoins());
 
 		yield return null;
 	}

@@ -87,7 +87,7 @@ public class LevelSelection : MonoBehaviour
 
 		yield return new WaitForSeconds(0.1f);
 
-		for(int i=0; i<30; i++)
+		for(int i=0; i<=30; i++)
 		{
 			item.gameObject.transform.localScale = new Vector3(i/30.0f, i/30.0f, i/30.0f);
 			yield return null;
@@ -152,12 +152,12 @@ public class LevelSelection : MonoBehaviour
 
 	public void NextPage()
 	{
-		StartCoroutine(ShowNextPage());
+		if(Levels.transform.localPosition.x == 0) StartCoroutine(ShowNextPage());
 	}
 
 	public void PrevPage()
 	{
-		StartCoroutine(ShowPrevPage());
+		if(Levels.transform.localPosition.x == 0) StartCoroutine(ShowPrevPage());
 	}
 
 	private IEnumerator ShowNextPage()
@@ -166,7 +166,7 @@ public class LevelSelection : MonoBehaviour
 
 		while(Levels.transform.localPosition.x > -10.0f)
 		{
-			Levels.transform.localPosition = new Vector3(Levels.transform.localPosition.x - SlideSpeed * Time.deltaTime, Levels.transform.localPosition.y, Levels.transform.localScale.z);
+			Levels.transform.localPosition = new Vector3(Levels.transform.localPosition.x - SlideSpeed * Time.deltaTime, Levels.transform.localPosition.y, Levels.transform.localPosition.z);
 			yield return null;
 		}
 
@@ -184,7 +184,7 @@ public class LevelSelection : MonoBehaviour
 
 		while(Levels.transform.localPosition.x < 10.0f)
 		{
-			Levels.transform.localPosition = new Vector3(Levels.transform.localPosition.x + SlideSpeed * Time.deltaTime, Levels.transform.localPosition.y, Levels.transform.localScale.z);
+			Levels.transform.localPosition = new Vector3(Levels.transform.localPosition.x + SlideSpeed * Time.deltaTime, Levels.transform.localPosition.y, Levels.transform.localPosition.z);
 			yield return null;
 		}
 		
@@ -209,7 +209,7 @@ public class LevelSelection : MonoBehaviour
 				newXPosition = Levels.transform.localPosition.x - SlideSpeed * Time.deltaTime;
 				if(newXPosition < 0) newXPosition = 0;
 
-				Levels.transform.localPosition = new Vector3(newXPosition, Levels.transform.localPosition.y, Levels.transform.localScale.z);
+				Levels.transform.localPosition = new Vector3(newXPosition, Levels.transform.localPosition.y, Levels.transform.localPosition.z);
 				yield return null;
 			}
 		}
@@ -220,7 +220,7 @@ public class LevelSelection : MonoBehaviour
 				newXPosition = Levels.transform.localPosition.x + SlideSpeed * Time.deltaTime;
 				if(newXPosition > 0) newXPosition = 0;
 
-				Levels.transform.localPosition = new Vector3(newXPosition, Levels.transform.localPosition.y, Levels.transform.localScale.z);
+				Levels.transform.localPosition = new Vector3(newXPosition, Levels.transform.localPosition.y, Levels.transform.localPosition.z);
 				yield return null;
 			}
 		}
