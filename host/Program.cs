@@ -62,7 +62,7 @@ public static class Program
 
     static bool Number(string text, out float number)
     {
-        return float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number);
+        return float.TryParse(text, CultureInfo.InvariantCulture, out number);
     }
 
     static void Touch(GameObject target)
