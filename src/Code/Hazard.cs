@@ -51,10 +51,10 @@ public class Hazard : MonoBehaviour {
             for (int i = 0; i < 5000; i++) {
                 float Action = 0;
                 if (Random.Range(0, 3) == 2) {
-                    Action = 1;
+                    Action = (float)Actions.TreeMove;
                 }
                 if (Random.Range(0, 15) == 1) {
-                    Action = 2;
+                    Action = (float)Actions.Eagle;
                 }
                 HazardAction action;
                 action = new HazardAction();
@@ -209,7 +209,7 @@ public class Hazard : MonoBehaviour {
         }
         trunk.transform.position = new Vector3(lastXPosition, trunk.transform.position.y, trunk.transform.position.z);
         trunk.SetYPosition(hazard.y);
-        if (hazard.Action == 1||hazard.Action == (float)Actions.MonkeyMove) {
+        if (hazard.Action == (float)Actions.TreeMove||hazard.Action == (float)Actions.MonkeyMove) {
             float FixedPosition = Mathf.Clamp(hazard.y, 1, 5);
             trunk.SetYPosition(FixedPosition);
             trunk.StartMoving();
