@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Modes = GameManager.GameModes;
 
-// One test a job of ../shared/GAPS.md, played as a player would.
+// One test for each thing the game does, played as a player would.
 public class JobTests
 {
     static void FirstLaunchDaysAgo(int days, int launches)

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Modes = GameManager.GameModes;
 
-// The rules the jobs rest on, their branches and edges.
+// The rules the game rests on, their branches and edges.
 public class RuleTests
 {
     [Theory]
