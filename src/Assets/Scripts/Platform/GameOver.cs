@@ -70,11 +70,9 @@ public class GameOver : MonoBehaviour
 		scoreSound.volume = Util.SoundVolume / 120.0f;
 		scoreSound.Play();
 
-		float oldBestScore = displayBestScore;
-
 		ScoreManager.current.OnLevelCompleted(GameManager.getInstance().CurrentLevel, 0, Bird.Meters, true);
 
-		if(GameManager.getInstance().CurrentLevel == 0 && Bird.Meters > oldBestScore)
+		if(GameManager.getInstance().CurrentLevel == 0 && Bird.Meters > displayBestScore)
 		{
 			FacebookConnection.current.PublishScore(Bird.Meters);
 		}
